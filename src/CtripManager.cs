@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Reached through the inherited ShareInstance, which creates it on demand.
+/// </summary>
+public class CtripManager : MonoSingleton<CtripManager> {
+    
+}
