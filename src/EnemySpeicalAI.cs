@@ -113,6 +113,7 @@ public class EnemySpeicalAI : MonoBehaviour {
 	/// its enemy list.
 	/// </summary>
 	public virtual void InitFlyEnemy(Enemy_Speical_AI _enemySpeicalAI = Enemy_Speical_AI.Enemy_SpeicalAI_Normal){
+		enemyFlyAI.Build();
 		enemyFlyAI.m_Collider.enabled = true;
 		enemyFlyAI.m_Collider.isTrigger = false;
 		enemyFlyAI.enabled = true;

@@ -1,0 +1,6 @@
+/// <summary>
+/// The fight of an experience challenge.
+/// </summary>
+public class ChallengeStartTrigger : EnemyListTrigger
+{
+}

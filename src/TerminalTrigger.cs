@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The level's end.
+/// </summary>
+public class TerminalTrigger : MonoBehaviour
+{
+}
