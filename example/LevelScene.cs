@@ -132,16 +132,10 @@ public static class LevelScene
     /// <summary>What both kinds of enemy have: body, physics, animator, raycasts and data.</summary>
     static GameObject Enemy(string name)
     {
-        GameObject go = Blank(name).On("Enemy");
-        CapsuleCollider body = go.AddComponent<CapsuleCollider>();
-        body.center = new Vector3(0, 0.5f, 0);
-        body.radius = 0.4f;
-        body.height = 1f;
-        go.AddComponent<Rigidbody>();
-        Animator animator = go.AddComponent<Animator>();
+        GameObject go = EnemyBody(name);
+        Animator animator = go.GetComponent<Animator>();
         animator.AddClip("hurt1", 0.2f);
         animator.AddClip("hurt2", 0.2f);
-        go.AddComponent<EnemyControll>().layer = Mask("Terrain");
         EnemyAIData data = go.AddComponent<EnemyAIData>();
         data.skinnedMeshRenderers = new[] { Node("Model", go).AddComponent<SkinnedMeshRenderer>() };
         return go;

@@ -68,23 +68,10 @@ public static class MiniGameScene
         Box(Node(name, null, x, y).On("Terrain"), new Vector3(0, -0.25f, 0), new Vector3(width, 0.5f, 2));
     }
 
-    static GameObject Body(string name)
-    {
-        GameObject go = Blank(name).On("Enemy");
-        CapsuleCollider body = go.AddComponent<CapsuleCollider>();
-        body.center = new Vector3(0, 0.5f, 0);
-        body.radius = 0.4f;
-        body.height = 1f;
-        go.AddComponent<Rigidbody>();
-        go.AddComponent<Animator>();
-        go.AddComponent<EnemyControll>().layer = Mask("Terrain");
-        return go;
-    }
-
     /// <summary>2 and 9 reward, 4 and 10 punish, the others give their score.</summary>
     static GameObject GroundEnemy(int n)
     {
-        GameObject go = Body("MiniGame1_Enemy" + n);
+        GameObject go = EnemyBody("MiniGame1_Enemy" + n);
         MiniGame1EnemyGroundAI ai = go.AddComponent<MiniGame1EnemyGroundAI>();
         ai.animator = go.GetComponent<Animator>();
         ai.tempSpeed = 0.03f;
@@ -98,7 +85,7 @@ public static class MiniGameScene
     /// <summary>7 rewards, 6 gives its score.</summary>
     static GameObject AirEnemy(int n)
     {
-        GameObject go = Body("MiniGame1_Enemy" + n);
+        GameObject go = EnemyBody("MiniGame1_Enemy" + n);
         MiniGame1EnemyAirAI ai = go.AddComponent<MiniGame1EnemyAirAI>();
         ai.animator = go.GetComponent<Animator>();
         ai.tempSpeed = 0.02f;

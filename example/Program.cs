@@ -24,11 +24,18 @@ public static class Program
 
     static string Clock() { return string.Format("[{0,5:F1}s] ", Time.time); }
 
+    /// <summary>Loads a scene with a fixed seed, so that a run prints the same each time.</summary>
+    static void Start(int seed, Action load)
+    {
+        UnityEngine.Random.InitState(seed);
+        Debug.output = line => Console.WriteLine(Clock() + line);
+        load();
+        Host.Step();
+    }
+
     static void PlayLevel()
     {
-        UnityEngine.Random.InitState(7);
-        Debug.output = line => Console.WriteLine(Clock() + line);
-        LevelScene.Load();
+        Start(7, LevelScene.Load);
         Host.Step();
         MapManager map = LevelScene.map;
         Console.WriteLine("Map built:");
@@ -44,7 +51,9 @@ public static class Program
         PlayerController player = PlayerController.curPlayer;
         int hp = player.DataHp;
         float nextStrike = 0, nextReport = 1;
-        bool lightning = false;
+        bool lightning = false, striking = false;
+        PlayerController.DebuffType debuff = player.curDebuffType;
+        Dictionary<Transform, string> states = new Dictionary<Transform, string>();
         int bullets = 0;
         while (Time.time < 40f && player.DataHp > 0)
         {
@@ -63,17 +72,29 @@ public static class Program
             int shots = UIManager.enemySpawnPool.GetComponentsInChildren<EnemyBullet>().Length;
             if (shots > bullets) Console.WriteLine(Clock() + "a bullet leaves the enemy's muzzle");
             bullets = shots;
-            if (player.DataHp != hp) Console.WriteLine(Clock() + "player hp " + hp + " -> " + player.DataHp);
+            if (player.DataHp != hp)
+                Console.WriteLine(Clock() + "player hp " + hp + " -> " + player.DataHp + " (" + (player.curDebuffType != debuff ? "the shield" : striking ? "the lightning" : "a bullet") + ")");
+            debuff = player.curDebuffType;
             hp = player.DataHp;
             GameObject strike = GameObject.Find("Lighting");
             if ((strike != null) != lightning) Console.WriteLine(Clock() + (strike != null ? "lightning charges over the player" : "lightning ends"));
             lightning = strike != null;
+            foreach (Transform enemy in UIManager.enemySpawnPool.transform)
+            {
+                if (enemy.GetComponent<EnemyLeftOrRightFind>() == null) continue;
+                string state = EnemyState(enemy);
+                if (states.TryGetValue(enemy, out string was) && was != state) Console.WriteLine(Clock() + "enemy at x " + enemy.position.x.ToString("F1") + ": " + was + " -> " + state);
+                states[enemy] = state;
+            }
+            if (strike != null && strike.transform.Find("Strike").gameObject.activeSelf != striking)
+                Console.WriteLine(Clock() + "lightning strikes at x " + strike.transform.position.x.ToString("F1"));
+            striking = strike != null && strike.transform.Find("Strike").gameObject.activeSelf;
             var dd = UIManager.enemySpawnPool.transform.Cast<Transform>().FirstOrDefault(t => t.GetComponent<EnemySpeicalAI>() != null && t.GetComponent<EnemySpeicalAI>().enemySpeicalAI == Enemy_Speical_AI.Enemy_SpeicalAI_InTheAir);
             if (Time.time < nextReport) continue;
             nextReport += 1.5f;
             Console.WriteLine(Clock() + "player x " + player.transform.position.x.ToString("F1") + " hp " + player.DataHp);
             foreach (Transform enemy in UIManager.enemySpawnPool.transform)
-                if (enemy.gameObject.activeSelf && enemy.GetComponent<EnemyAIData>() != null)
+                if (enemy.gameObject.activeSelf && enemy.GetComponent<EnemyFlyFollow>() != null)
                     Console.WriteLine("          " + enemy.name + " at " + enemy.position + " " + EnemyState(enemy));
             Console.WriteLine("          lift platforms " + string.Join(" ", map.needDestroySceneObjects.Select(l => l.name + l.transform.Find("Platform").position)));
         }
@@ -87,16 +108,13 @@ public static class Program
         EnemyLeftOrRightFind ground = enemy.GetComponent<EnemyLeftOrRightFind>();
         if (ground == null) return "";
         EnemySpeicalAI special = enemy.GetComponent<EnemySpeicalAI>();
-        return special.enemySpeicalAI + (ground.m_EnemyAIData.skinnedMeshRenderers[0].enabled ? " shown" : " hidden")
+        return special.enemySpeicalAI.ToString().Replace("Enemy_SpeicalAI_", "") + (ground.m_EnemyAIData.skinnedMeshRenderers[0].enabled ? " shown" : " hidden")
             + (ground.enabled ? ", AI on" : ", AI off") + (ground.enemyShield.activeSelf ? ", shield on" : "");
     }
 
     static void PlayMiniGame()
     {
-        UnityEngine.Random.InitState(1);
-        Debug.output = line => Console.WriteLine(Clock() + line);
-        MiniGameScene.Load();
-        Host.Step();
+        Start(1, MiniGameScene.Load);
         MiniGame1Manager manager = MiniGame1Manager.Instance;
         MiniGame1UIManager clock = MiniGame1UIManager.Instance;
         manager.StartChallenge();
