@@ -125,8 +125,15 @@ public static class LevelScene
             go.AddComponent<EnemyBullet>();
             return go;
         });
-        foreach (string effect in new[] { "Effect_EnemyDeath1", "Effect_EnemySpawn", "ADChest" })
+        foreach (string effect in new[] { "Effect_EnemyDeath1", "Effect_EnemySpawn" })
             pool.Prefab(effect, () => Blank(effect).On("Effects"));
+        pool.Prefab("ADChest", () =>
+        {
+            GameObject go = Blank("ADChest");
+            go.AddComponent<Animator>();
+            go.AddComponent<ADChest>();
+            return go;
+        });
     }
 
     /// <summary>What both kinds of enemy have: body, physics, animator, raycasts and data.</summary>

@@ -34,7 +34,6 @@ namespace UnityEngine
 
         /// <summary>Seconds of game time that one frame (and one physics step) lasts.</summary>
         public static float frameTime = 0.02f;
-        public static int frameCount { get; private set; }
 
         /// <summary>
         /// Builds objects as a scene or prefab loads: Awake runs once everything built is in place,
@@ -86,7 +85,6 @@ namespace UnityEngine
             Input.EndFrame();
             foreach (Object obj in destroyQueue.ToArray()) DestroyNow(obj);
             destroyQueue.Clear();
-            frameCount++;
         }
 
         static List<MonoBehaviour> Live()

@@ -48,11 +48,10 @@ namespace UnityEngine
         public Vector3 velocity;
         public bool useGravity = true;
         public bool isKinematic;
-        public float mass = 1f;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.deltaTime;
+            velocity += mode == ForceMode.Impulse ? force : force * Time.deltaTime;
         }
     }
 

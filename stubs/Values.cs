@@ -95,7 +95,6 @@ namespace UnityEngine
         public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
-        public static float Max(float a, float b) { return Math.Max(a, b); }
     }
 
     public static class Random

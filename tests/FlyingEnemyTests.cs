@@ -111,4 +111,33 @@ public class FlyingEnemyTests
         Host.Step();
         Assert.True(enemy.GetComponent<EnemyAIData>().isDead);
     }
+
+    [Fact]
+    public void A_dying_enemy_leaves_the_battle_triggers_and_drops_the_chest_it_carries()
+    {
+        Play.Level(() => LevelManager.Instance.MPlayMode = PLAY_MODE_ENUM.Play_Mode_EXPChallenge);
+        EnemyFlyFollow enemy = Flyer();
+        LevelManager level = LevelManager.Instance;
+        level.forceBattleTrigger = new GameObject("ForceBattle").AddComponent<ForceBattleTrigger>();
+        level.forceMovingBattlerTrigger = new GameObject("ForceMovingBattle").AddComponent<ForceMovingBattlerTrigger>();
+        level.sceneManager.challengeTrigger = new GameObject("Challenge").AddComponent<ChallengeStartTrigger>();
+        Transform other = new GameObject("Other").transform;
+        level.forceBattleTrigger.enemies.AddRange(new[] { enemy.transform, other });
+        level.forceMovingBattlerTrigger.enemies.Add(enemy.transform);
+        level.sceneManager.challengeTrigger.enemies.Add(enemy.transform);
+        Transform marker = UIManager.enemySpawnPool.Spawn("Effect_EnemySpawn");
+        marker.parent = enemy.transform;
+        marker.localPosition = new Vector3(0, 1, 0);
+        enemy.GetComponent<EnemyAIData>().ad = marker;
+
+        enemy.Dead();
+        Assert.Equal(new[] { other }, level.forceBattleTrigger.enemies);
+        Assert.False(level.forceBattleTrigger.isFinished);
+        Assert.True(level.forceMovingBattlerTrigger.isFinished && level.sceneManager.challengeTrigger.isFinished);
+        Transform chest = Play.Spawned(UIManager.enemySpawnPool).Single(t => t.name == "ADChest");
+        Assert.Equal(enemy.transform.position + Vector3.up, chest.position);
+        Assert.True(chest.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("drop"));
+        Assert.False(UIManager.enemySpawnPool.IsSpawned(marker));
+        Assert.Null(enemy.GetComponent<EnemyAIData>().ad);
+    }
 }
