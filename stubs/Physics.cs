@@ -133,6 +133,11 @@ namespace UnityEngine
             }).ToArray();
         }
 
+        static bool Within(Transform t, Transform ancestor)
+        {
+            return t != null && (t == ancestor || Within(t.parent, ancestor));
+        }
+
         static float Get(Vector3 v, int axis) { return axis == 0 ? v.x : axis == 1 ? v.y : v.z; }
         static float Clamp(float v, float lo, float hi) { return v < lo ? lo : v > hi ? hi : v; }
 
@@ -147,7 +152,7 @@ namespace UnityEngine
                 foreach (Collider own in body.GetComponentsInChildren<Collider>().Where(c => c.Live && !c.isTrigger))
                     foreach (Collider other in colliders)
                     {
-                        if (other.isTrigger || other.transform.root == body.transform.root || Ignored(own, other)) continue;
+                        if (other.isTrigger || Within(other.transform, body.transform) || Ignored(own, other)) continue;
                         Bounds a = own.bounds, b = other.bounds;
                         float fell = a.min.y - body.velocity.y * dt;
                         if (!a.Intersects(b) || a.min.y >= b.max.y || fell < b.max.y - 0.01f) continue;
