@@ -56,8 +56,9 @@ public static class LevelScene
         GameObject root = Node("Map", Node("Level"));
         Node("StartPoint", root);
         GameObject common = Node("CommonRoot", root);
-        Node("LeftAirWall", common, -6).On("Wall").AddComponent<FollowingWall>();
-        Box(GameObject.Find("LeftAirWall"), new Vector3(0, 5, 0), new Vector3(1, 20, 4));
+        GameObject leftWall = Node("LeftAirWall", common, -6).On("Wall");
+        leftWall.AddComponent<FollowingWall>();
+        Box(leftWall, new Vector3(0, 5, 0), new Vector3(1, 20, 4));
         Box(Node("RightAirWall", common, 70).On("Wall"), new Vector3(0, 5, 0), new Vector3(1, 20, 4));
         GameObject senlin = Node("senlinRoot", root);
         MeshRenderer ground = Node("Ground", senlin).On(tag: TagConst.SceneObject_Pass).AddComponent<MeshRenderer>();

@@ -161,7 +161,6 @@ namespace UnityEngine
                     }
             }
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-            colliders = Colliders();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
