@@ -83,7 +83,9 @@ public static class EncryptTool
                 CryptoStream crypStream = new CryptoStream(memStream, desProvider.CreateDecryptor(EncryptKey, EncryptIV),
                                                            CryptoStreamMode.Read);
                 StreamReader strReader = new StreamReader(crypStream, Encoding.UTF8);
-                string result = strReader.ReadLine();
+                string result = strReader.ReadToEnd();
+                //Encrypt用WriteLine写入，只去掉末尾的那一个换行
+                result = result.Substring(0, result.Length - (result.EndsWith("\r\n") ? 2 : result.EndsWith("\n") ? 1 : 0));
 
                 strReader.Close();
                 crypStream.Close();

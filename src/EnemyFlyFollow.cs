@@ -225,7 +225,7 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 				// This variant hovers 0.5 above the target. Others use the public height offset.
 				if (Mathf.Abs(m_Target.transform.position.y + 0.5f - base.transform.position.y) >= 0.1f && !stateInfo.IsName("attack"))
 				{
-					m_EnemyControll.VerticalForce(m_EnemyAIData.MSpeedX * Mathf.Sign(m_Target.transform.position.y - base.transform.position.y) / 2f);
+					m_EnemyControll.VerticalForce(m_EnemyAIData.MSpeedX * Mathf.Sign(m_Target.transform.position.y + 0.5f - base.transform.position.y) / 2f);
 				}
 			}
 			else

@@ -173,7 +173,7 @@ public class EnemySpeicalAI : MonoBehaviour {
 	}
 	protected void CheckDistanceByPlayer(){
 	
-		if(PlayerController.curPlayer==null){
+		if(PlayerController.curPlayer==null || enemyGroundAI==null){
 			return;
 		}
 		//一开始不显示

@@ -115,7 +115,7 @@ public class FontCreate : MonoBehaviour
     /// </summary>
     public void ShowMiss(GameObject target)
     {
-        Vector3 screenPoint = WorldToScreenPoint(target.transform.localPosition + Vector3.up);
+        Vector3 screenPoint = WorldToScreenPoint(target.transform.position + Vector3.up);
         Vector3 pos = ScreenToWorldPoint(screenPoint);
         pos.z = 0;
 

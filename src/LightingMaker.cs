@@ -19,9 +19,7 @@ public class LightingMaker : SceneObjectBase
     {
         if (PlayerController.curPlayer != null)
         {
-            // The player's localPosition is compared with this object's world position, so the two
-            // only match when the player has no offset parent.
-            distance = Vector3.Distance(PlayerController.curPlayer.transform.localPosition, transform.position);
+            distance = Vector3.Distance(PlayerController.curPlayer.transform.position, transform.position);
             if (distance <= data.triggerEnterDistance)
             {
                 switch (currentActionState)

@@ -14,6 +14,8 @@ public class MiniGame1EnemyAirAI : MiniGame1EnemyCtrl
 	public void Build()
 	{
 		m_EnemyControll = GetComponent<EnemyControll>();
+		// Clears velocity left over from a previous pooled use.
+		m_EnemyControll.MRigidbody.velocity = Vector3.zero;
 		m_EnemyControll.MRigidbody.useGravity = false;
 		m_EnemyControll.MRigidbody.isKinematic = false;
 		gameObject.layer = LayerMask.NameToLayer("Enemy");

@@ -37,8 +37,8 @@ public class MiniGame1Manager : MonoBehaviour
     public void StartChallenge()
     {
         challengeFinished = false;
-        // One coroutine per spawn lane 1–6; each ends once challengeFinished is set, after its
-        // current wait.
+        // One coroutine per spawn lane 1–6; each ends once challengeFinished is set, spawning
+        // nothing after its current wait.
         for (int i = 1; i <= 6; i++)
         {
             StartCoroutine(SpawnEnemy(i));
@@ -78,7 +78,7 @@ public class MiniGame1Manager : MonoBehaviour
             {
                 case 1:
                     yield return new WaitForSeconds(2.2f);
-                    if (random <= 25)
+                    if (!challengeFinished && random <= 25)
                     {
                         int tmp = Random.Range(0, 100);
                         // Random.Range(0,100) gives 0–99: 61% Enemy1, 5% Enemy2, 30% Enemy3, 4%
@@ -89,7 +89,7 @@ public class MiniGame1Manager : MonoBehaviour
                     break;
                 case 2:
                     yield return new WaitForSeconds(1.5f);
-                    if (random <= 12)
+                    if (!challengeFinished && random <= 12)
                     {
                         UIManager.enemySpawnPool.Spawn("MiniGame1_Enemy5", enemySpawnPos[1].position, Quaternion.identity).GetComponent<MiniGame1EnemyGroundAI>().Build(false);
                     }
@@ -98,7 +98,7 @@ public class MiniGame1Manager : MonoBehaviour
                     yield return new WaitForSeconds(2f);
                     // specialEnemyCount is shared by lanes 3 and 4 and is never refilled in
                     // StartChallenge.
-                    if (random <= 25 && specialEnemyCount > 0)
+                    if (!challengeFinished && random <= 25 && specialEnemyCount > 0)
                     {
                         specialEnemyCount--;
                         int tmp = Random.Range(0, 100);
@@ -108,7 +108,7 @@ public class MiniGame1Manager : MonoBehaviour
                     break;
                 case 4:
                     yield return new WaitForSeconds(2f);
-                    if (random <= 25 && specialEnemyCount > 0)
+                    if (!challengeFinished && random <= 25 && specialEnemyCount > 0)
                     {
                         specialEnemyCount--;
                         int tmp = Random.Range(0, 100);
@@ -118,7 +118,7 @@ public class MiniGame1Manager : MonoBehaviour
                     break;
                 case 5:
                     yield return new WaitForSeconds(3.6f);
-                    if (random <= 30 && airEnemyCount > 0)
+                    if (!challengeFinished && random <= 30 && airEnemyCount > 0)
                     {
                         airEnemyCount--;
                         // 91% Enemy6, 9% Enemy7. airEnemyCount is not reset either.
@@ -128,7 +128,7 @@ public class MiniGame1Manager : MonoBehaviour
                     break;
                 case 6:
                     yield return new WaitForSeconds(8f);
-                    if (random <= 25)
+                    if (!challengeFinished && random <= 25)
                     {
                         // The int Range(8, 11) excludes the upper bound, giving Enemy8, 9 or 10.
                         UIManager.enemySpawnPool.Spawn("MiniGame1_Enemy" + Random.Range(8, 11), enemySpawnPos[5].position, Quaternion.identity).GetComponent<MiniGame1EnemyGroundAI>().Build(false);

@@ -27,7 +27,9 @@ public static class ValueTool
     /// <returns></returns>
     public static T PraseWebToClass<T>(object baseValue)
     {
-        return (T) ParseJsonToClass<WebValueAttribute>(typeof (T), baseValue);
+        if (baseValue != null)
+            return (T) ParseJsonToClass<WebValueAttribute>(typeof (T), baseValue);
+        return default(T);
     }
     /// <summary>
     /// 将Json数据转换成相应的类对象
@@ -46,7 +48,7 @@ public static class ValueTool
                 rv.SetValue(ParseJsonToClass<T>(targetType.GetElementType(), temp[i]), i);
             return rv;
         }
-        if (targetType.Namespace == null || targetType.Namespace.StartsWith("DataValue"))
+        if (!targetType.IsEnum && (targetType.Namespace == null || targetType.Namespace.StartsWith("DataValue")))
         {
             var rv = Activator.CreateInstance(targetType);
             var publicProperties = targetType.GetProperties(BindingFlags.Instance | BindingFlags.Public);
@@ -87,6 +89,12 @@ public static class ValueTool
                 return baseValue.ToString();
             if (targetType.Equals(typeof (DateTime)))
                 return Convert.ToDateTime(baseValue);
+            if (targetType.IsEnum)
+                return Enum.ToObject(targetType, baseValue);
+            if (Nullable.GetUnderlyingType(targetType) != null)
+                return ParseJsonToClass<T>(Nullable.GetUnderlyingType(targetType), baseValue);
+            if (targetType.IsPrimitive || targetType.Equals(typeof (decimal))) //char、decimal等其余基础类型
+                return Convert.ChangeType(baseValue, targetType);
         }
         else if (targetType.Equals(typeof (ArrayList))) //对集合类型的一些特殊处理
         {
@@ -123,7 +131,7 @@ public static class ValueTool
             return list;
         }
 
-        if (tragetType.Namespace == null || tragetType.Namespace.StartsWith("DataValue"))
+        if (!tragetType.IsEnum && (tragetType.Namespace == null || tragetType.Namespace.StartsWith("DataValue")))
         {
             IDictionary hashs = new Hashtable();
             var publicProperties = tragetType.GetProperties(BindingFlags.Instance | BindingFlags.Public);

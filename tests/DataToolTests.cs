@@ -35,6 +35,10 @@ public class Profile
     [Column("born", ColumnType.TEXT)] public DateTime Born { get; set; }
     [Column("tags", ColumnType.TEXT)] [WebValue("t")] public string[] Tags { get; set; }
     [Column("stats", ColumnType.TEXT)] [WebValue("s")] public Stats Stats { get; set; }
+    [Column("kind", ColumnType.INTEGER)] public ColumnType Kind { get; set; }
+    [Column("price", ColumnType.REAL)] public decimal Price { get; set; }
+    [Column("grade", ColumnType.TEXT)] public char Grade { get; set; }
+    [Column("level", ColumnType.INTEGER)] public int? Level { get; set; }
 }
 
 public class DataToolTests : IDisposable
@@ -130,6 +134,14 @@ public class DataToolTests : IDisposable
         Assert.Equal(new ArrayList { "a", "b" }, json["tags"]);
         Assert.Equal(12, ((IDictionary)json["stats"])["hp"]);
         Assert.Equal(profile.Born, ValueTool.PraseLocalToClass<Profile>(json).Born);
+
+        profile.Kind = ColumnType.TEXT;
+        profile.Price = 2.5m;
+        profile.Grade = 'A';
+        profile.Level = 4;
+        Profile back = ValueTool.PraseLocalToClass<Profile>(ValueTool.ParseClassToJson(profile));
+        Assert.Equal((ColumnType.TEXT, 2.5m, 'A', (int?)4), (back.Kind, back.Price, back.Grade, back.Level));
+        Assert.Equal(ColumnType.TEXT, ValueTool.PraseLocalToClass<Profile>(new Hashtable { { "kind", 2L } }).Kind);
     }
 
     [Fact]
@@ -139,6 +151,7 @@ public class DataToolTests : IDisposable
         Assert.Matches("^([0-9A-F]{2})+$", secret);
         Assert.NotEqual("hello world", secret);
         Assert.Equal("hello world", EncryptTool.Decrypt(secret));
+        Assert.Equal("line one\nline two\n", EncryptTool.Decrypt(EncryptTool.Encrypt("line one\nline two\n")));
         Assert.Equal("900150983cd24fb0d6963f7d28e17f72", EncryptTool.Md5Encrypt("abc"));
     }
 

@@ -100,6 +100,31 @@ public class FlyingEnemyTests
     }
 
     [Fact]
+    public void A_type1_chaser_less_than_half_a_unit_over_the_player_rises()
+    {
+        Play.Level();
+        EnemyFlyFollow enemy = Flyer();
+        enemy.enemyType = Enemy_Type.enemy_type2;
+        enemy.GetComponent<EnemySpeicalAI>().enemySpeicalAIType = Enemy_Speical_AI_Type.Enemy_SpeicalAI_AIType1;
+        Play.PlayerAt(enemy.transform.position.x - 5f, enemy.transform.position.y - 0.3f);
+        enemy.enemyAI = Enemy_AIR_AI.air_ai_target;
+        float y = enemy.transform.position.y;
+        Host.Run(0.1f);
+        Assert.True(enemy.transform.position.y > y);
+    }
+
+    [Fact]
+    public void A_flyer_given_the_trigger_spawn_kind_patrols_without_errors()
+    {
+        Play.Level();
+        EnemyFlyFollow enemy = Flyer();
+        enemy.GetComponent<EnemySpeicalAI>().Init(Enemy_Speical_AI.Enemy_SpeicalAI_Trigger, Enemy_Speical_AI_Type.Enemy_SpeicalAI_None);
+        Host.Run(0.5f);
+        Assert.Equal(Enemy_AIR_AI.air_ai_patrol, enemy.enemyAI);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
     public void On_a_force_moving_level_an_enemy_left_50_behind_dies()
     {
         Play.Level(() => LevelManager.Instance.GameType = Game_Type_Enum.ForceMoving);

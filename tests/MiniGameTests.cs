@@ -168,6 +168,13 @@ public class MiniGameTests
         flyer.Build();
         flyer.Die();
         Assert.Equal(3, manager.airEnemyCount);
+
+        Host.Run(0.5f);
+        UIManager.enemySpawnPool.Despawn(flyer.transform);
+        Assert.Same(flyer.transform, UIManager.enemySpawnPool.Spawn("MiniGame1_Enemy6", MiniGameScene.lanes[4], Quaternion.identity));
+        flyer.Build();
+        Host.Run(0.5f);
+        Assert.InRange(flyer.transform.position.y, MiniGameScene.lanes[4].y - 1f, MiniGameScene.lanes[4].y + 1f);
     }
 
     [Fact]
