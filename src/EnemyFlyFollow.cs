@@ -46,7 +46,7 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 
 	public bool isForceBattle;
 
-	private float tempX;
+	private float muzzleOffsetX;
 
 	private void Awake()
 	{
@@ -57,7 +57,7 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 		m_Collider = GetComponent<CapsuleCollider>();
 		enemyAI = Enemy_AIR_AI.air_ai_target;
 		m_EnemyControll.MDirectionNotRotate = Enemy_Direction.enemy_dir_right;
-		tempX = Mathf.Abs(m_Shoot.m_Muzzle.localPosition.x);
+		muzzleOffsetX = Mathf.Abs(m_Shoot.m_Muzzle.localPosition.x);
 		RotateLookAtTarget();
 	}
 
@@ -145,10 +145,10 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 
 	protected void doPatrol()
 	{
-		distance = Vector2.Distance(new Vector2(m_Target.transform.position.x, m_Target.transform.position.y), new Vector2(base.transform.position.x, base.transform.position.y));
+		distance = Vector2.Distance(new Vector2(m_Target.transform.position.x, m_Target.transform.position.y), new Vector2(transform.position.x, transform.position.y));
 		// Both the vertical gap and the straight-line distance must be within the scaled warning
 		// range. For example, warningDistance 10 and rate 0.5 give 5 units.
-		if (Mathf.Abs(m_Target.transform.position.y - base.transform.position.y) <= m_EnemyAIData.warningDistance * m_EnemyAIData.warningDistanceRate && distance <= m_EnemyAIData.warningDistance * m_EnemyAIData.warningDistanceRate)
+		if (Mathf.Abs(m_Target.transform.position.y - transform.position.y) <= m_EnemyAIData.warningDistance * m_EnemyAIData.warningDistanceRate && distance <= m_EnemyAIData.warningDistance * m_EnemyAIData.warningDistanceRate)
 		{
 			enemyAI = Enemy_AIR_AI.air_ai_target;
 		}
@@ -164,12 +164,12 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 				// out of step with one another.
 				patrolTime = UnityEngine.Random.Range(3f, 5f);
 			}
-			int num = ((m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_left) ? (-1) : 1);
+			int direction = m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_left ? -1 : 1;
 			if (!stateInfo.IsName("attack"))
 			{
 				// Patrol moves at a third of chase speed. For example, MSpeedX 6 gives a push of 2
 				// per frame.
-				m_EnemyControll.HorizonalForce((float)num * m_EnemyAIData.MSpeedX / 3f);
+				m_EnemyControll.HorizonalForce(direction * m_EnemyAIData.MSpeedX / 3f);
 			}
 			RotateLookAtTarget();
 		}
@@ -183,25 +183,25 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 		{
 			return;
 		}
-		float x = m_Target.transform.position.x;
-		float x2 = base.transform.position.x;
+		float targetX = m_Target.transform.position.x;
+		float ownX = transform.position.x;
 		// The new facing is written through MDirectionNotRotate. RotateLookAtTarget then applies
 		// the actual yaw and mirrors the muzzle.
-		if (m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_left && x >= x2)
+		if (m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_left && targetX >= ownX)
 		{
 			m_EnemyControll.MDirectionNotRotate = Enemy_Direction.enemy_dir_right;
 		}
-		else if (m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_right && x < x2)
+		else if (m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_right && targetX < ownX)
 		{
 			m_EnemyControll.MDirectionNotRotate = Enemy_Direction.enemy_dir_left;
 		}
 		RotateLookAtTarget();
-		distance = Vector2.Distance(new Vector2(m_Target.transform.position.x, m_Target.transform.position.y), new Vector2(base.transform.position.x, base.transform.position.y));
+		distance = Vector2.Distance(new Vector2(m_Target.transform.position.x, m_Target.transform.position.y), new Vector2(transform.position.x, transform.position.y));
 		if (enemyType == Enemy_Type.enemy_type2 && m_EnemySpeicalAI.enemySpeicalAIType == Enemy_Speical_AI_Type.Enemy_SpeicalAI_AIType1)
 		{
 			if (distance > m_EnemyAIData.attackDistance)
 			{
-				if (Mathf.Abs(m_Target.transform.position.x - base.transform.position.x) >= m_EnemyAIData.attackDistance)
+				if (Mathf.Abs(m_Target.transform.position.x - transform.position.x) >= m_EnemyAIData.attackDistance)
 				{
 					if (!stateInfo.IsName("attack"))
 					{
@@ -223,9 +223,9 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 					return;
 				}
 				// This variant hovers 0.5 above the target. Others use the public height offset.
-				if (Mathf.Abs(m_Target.transform.position.y + 0.5f - base.transform.position.y) >= 0.1f && !stateInfo.IsName("attack"))
+				if (Mathf.Abs(m_Target.transform.position.y + 0.5f - transform.position.y) >= 0.1f && !stateInfo.IsName("attack"))
 				{
-					m_EnemyControll.VerticalForce(m_EnemyAIData.MSpeedX * Mathf.Sign(m_Target.transform.position.y + 0.5f - base.transform.position.y) / 2f);
+					m_EnemyControll.VerticalForce(m_EnemyAIData.MSpeedX * Mathf.Sign(m_Target.transform.position.y + 0.5f - transform.position.y) / 2f);
 				}
 			}
 			else
@@ -238,21 +238,21 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 		{
 			// This variant closes to within 0.1 horizontally, which puts it almost directly above
 			// or below the player. Other enemies stop at attackDistance.
-			float num = ((enemyType == Enemy_Type.enemy_type2 && m_EnemySpeicalAI.enemySpeicalAIType == Enemy_Speical_AI_Type.Enemy_SpeicalAI_AIType2) ? 0.1f : m_EnemyAIData.attackDistance);
-			if (Mathf.Abs(m_Target.transform.position.x - base.transform.position.x) >= num && !stateInfo.IsName("attack"))
+			float stopDistance = enemyType == Enemy_Type.enemy_type2 && m_EnemySpeicalAI.enemySpeicalAIType == Enemy_Speical_AI_Type.Enemy_SpeicalAI_AIType2 ? 0.1f : m_EnemyAIData.attackDistance;
+			if (Mathf.Abs(m_Target.transform.position.x - transform.position.x) >= stopDistance && !stateInfo.IsName("attack"))
 			{
 				m_EnemyControll.HorizonalForce(m_EnemyAIData.MSpeedX * (float)m_EnemyControll.MDirection);
 			}
-			if (Mathf.Abs(PlayerController.curPlayer.transform.position.y + height - base.transform.position.y) >= 0.1f && !stateInfo.IsName("attack"))
+			if (Mathf.Abs(PlayerController.curPlayer.transform.position.y + height - transform.position.y) >= 0.1f && !stateInfo.IsName("attack"))
 			{
-				m_EnemyControll.VerticalForce(m_EnemyAIData.MSpeedX * Mathf.Sign(PlayerController.curPlayer.transform.position.y + height - base.transform.position.y) / 2f);
+				m_EnemyControll.VerticalForce(m_EnemyAIData.MSpeedX * Mathf.Sign(PlayerController.curPlayer.transform.position.y + height - transform.position.y) / 2f);
 			}
 		}
-		else if (Mathf.Abs(PlayerController.curPlayer.transform.position.y + height - base.transform.position.y) >= 0.1f)
+		else if (Mathf.Abs(PlayerController.curPlayer.transform.position.y + height - transform.position.y) >= 0.1f)
 		{
 			if (!stateInfo.IsName("attack"))
 			{
-				m_EnemyControll.VerticalForce(m_EnemyAIData.MSpeedX * Mathf.Sign(PlayerController.curPlayer.transform.position.y + height - base.transform.position.y) / 2f);
+				m_EnemyControll.VerticalForce(m_EnemyAIData.MSpeedX * Mathf.Sign(PlayerController.curPlayer.transform.position.y + height - transform.position.y) / 2f);
 			}
 		}
 		else
@@ -267,18 +267,18 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 		{
 			return;
 		}
-		float x = m_Target.transform.position.x;
-		float x2 = base.transform.position.x;
-		if (m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_left && x >= x2)
+		float targetX = m_Target.transform.position.x;
+		float ownX = transform.position.x;
+		if (m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_left && targetX >= ownX)
 		{
 			m_EnemyControll.MDirectionNotRotate = Enemy_Direction.enemy_dir_right;
 		}
-		else if (m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_right && x < x2)
+		else if (m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_right && targetX < ownX)
 		{
 			m_EnemyControll.MDirectionNotRotate = Enemy_Direction.enemy_dir_left;
 		}
 		RotateLookAtTarget();
-		distance = Vector2.Distance(new Vector2(m_Target.transform.position.x, m_Target.transform.position.y), new Vector2(base.transform.position.x, base.transform.position.y));
+		distance = Vector2.Distance(new Vector2(m_Target.transform.position.x, m_Target.transform.position.y), new Vector2(transform.position.x, transform.position.y));
 		// Enemies without a special AI type fall back to patrol once out of attack range. Typed
 		// enemies keep chasing until they pass warningDistance.
 		if (m_EnemySpeicalAI.enemySpeicalAIType != Enemy_Speical_AI_Type.Enemy_SpeicalAI_AIType1 && m_EnemySpeicalAI.enemySpeicalAIType != Enemy_Speical_AI_Type.Enemy_SpeicalAI_AIType2 && distance > m_EnemyAIData.attackDistance)
@@ -292,20 +292,20 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 		}
 		else
 		{
-			float num = ((enemyType == Enemy_Type.enemy_type2 && m_EnemySpeicalAI.enemySpeicalAIType == Enemy_Speical_AI_Type.Enemy_SpeicalAI_AIType2) ? 0.1f : m_EnemyAIData.attackDistance);
-			if (Mathf.Abs(m_Target.transform.position.x - base.transform.position.x) >= num && !stateInfo.IsName("attack"))
+			float stopDistance = enemyType == Enemy_Type.enemy_type2 && m_EnemySpeicalAI.enemySpeicalAIType == Enemy_Speical_AI_Type.Enemy_SpeicalAI_AIType2 ? 0.1f : m_EnemyAIData.attackDistance;
+			if (Mathf.Abs(m_Target.transform.position.x - transform.position.x) >= stopDistance && !stateInfo.IsName("attack"))
 			{
 				m_EnemyControll.HorizonalForce(m_EnemyAIData.MSpeedX * (float)m_EnemyControll.MDirection);
 			}
-			if (Mathf.Abs(PlayerController.curPlayer.transform.position.y + height - base.transform.position.y) >= 0.1f && !stateInfo.IsName("attack"))
+			if (Mathf.Abs(PlayerController.curPlayer.transform.position.y + height - transform.position.y) >= 0.1f && !stateInfo.IsName("attack"))
 			{
-				m_EnemyControll.VerticalForce(m_EnemyAIData.MSpeedX * Mathf.Sign(PlayerController.curPlayer.transform.position.y + height - base.transform.position.y) / 2f);
+				m_EnemyControll.VerticalForce(m_EnemyAIData.MSpeedX * Mathf.Sign(PlayerController.curPlayer.transform.position.y + height - transform.position.y) / 2f);
 			}
 			if (enemyType == Enemy_Type.enemy_type2 && m_EnemySpeicalAI.enemySpeicalAIType == Enemy_Speical_AI_Type.Enemy_SpeicalAI_AIType2)
 			{
 				// An attackStartTime of 0 means no attack has happened yet, so the first shot is
 				// not held back by the attackSpeed cooldown.
-				if (Mathf.Abs(m_Target.transform.position.x - base.transform.position.x) <= num && (attackStartTime == 0f || Time.time - attackStartTime >= m_EnemyAIData.attackSpeed))
+				if (Mathf.Abs(m_Target.transform.position.x - transform.position.x) <= stopDistance && (attackStartTime == 0f || Time.time - attackStartTime >= m_EnemyAIData.attackSpeed))
 				{
 					m_EnemyControll.MAnimator.SetTrigger(m_EnemyControll.ani_Attack);
 					attackStartTime = Time.time;
@@ -370,7 +370,7 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 		}
 		// Damage is scaled by a random 0.8 to 1.2 and truncated to an int. For example, 10 becomes
 		// 8 to 11.
-		damage = (int)((float)damage * UnityEngine.Random.Range(0.8f, 1.2f));
+		damage = (int)(damage * UnityEngine.Random.Range(0.8f, 1.2f));
 		// Range(1, 101) gives 1 to 100, so critical is a percent chance. Values of 0 or less never
 		// crit, and 100 or more always crit.
 		if (UnityEngine.Random.Range(1, 101) <= critical)
@@ -382,26 +382,26 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 		LevelManager.Instance.sceneCamera.StartShake(0.1f, 0.1f);
 		// Enemy18 skips the hurt animation and sound. It is also given a different left yaw in
 		// RotateLookAtTarget.
-		if (!base.name.Contains("Enemy18"))
+		if (!name.Contains("Enemy18"))
 		{
 			m_EnemyControll.MAnimator.SetTrigger("hurt" + UnityEngine.Random.Range(1, 3));
 			GameAudioManager.PlayBGM("enemy_hurt");
 		}
 		if (UIManager.playerInfo.characterid != 2)
 		{
-			UIManager.playerSpawnPool.Spawn("Pig" + UIManager.playerInfo.characterid + "AttackHurtEffect", base.transform.position, Quaternion.identity);
+			UIManager.playerSpawnPool.Spawn("Pig" + UIManager.playerInfo.characterid + "AttackHurtEffect", transform.position, Quaternion.identity);
 		}
 		if (damageType == DAMAGE_TYPE_ENUM.damage_type_normal)
 		{
-			FontCreate.Instance.ShowNumber(damage, FONT_TYPE_ENUM.font_type_playerNormalDamageNumber, base.gameObject, 1f);
+			FontCreate.Instance.ShowNumber(damage, FONT_TYPE_ENUM.font_type_playerNormalDamageNumber, gameObject, 1f);
 		}
 		else if (damageType == DAMAGE_TYPE_ENUM.damage_type_skill)
 		{
-			FontCreate.Instance.ShowNumber(damage, FONT_TYPE_ENUM.font_type_playerSkillDamageNumber, base.gameObject, 1f);
+			FontCreate.Instance.ShowNumber(damage, FONT_TYPE_ENUM.font_type_playerSkillDamageNumber, gameObject, 1f);
 		}
 		else if (damageType == DAMAGE_TYPE_ENUM.damage_type_critical)
 		{
-			FontCreate.Instance.ShowNumber(damage, FONT_TYPE_ENUM.font_type_playerCriticalDamageNumber, base.gameObject, 1f);
+			FontCreate.Instance.ShowNumber(damage, FONT_TYPE_ENUM.font_type_playerCriticalDamageNumber, gameObject, 1f);
 		}
 		StartCoroutine(m_EnemyAIData.OnHurt());
 		// Death is checked after the hit effects, so the killing blow still shows its number.
@@ -419,7 +419,7 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 	{
 		if (m_EnemyControll.MDirection == Enemy_Direction.enemy_dir_left)
 		{
-			if (base.name.Contains("Enemy18"))
+			if (name.Contains("Enemy18"))
 			{
 				m_EnemyControll.MTransform.localEulerAngles = new Vector3(0f, -60f, 0f);
 			}
@@ -429,12 +429,12 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 			}
 			// The muzzle's x is mirrored from the absolute value captured in Awake, so shots leave
 			// from the side being faced.
-			m_Shoot.m_Muzzle.localPosition = new Vector3(tempX, m_Shoot.m_Muzzle.localPosition.y, m_Shoot.m_Muzzle.localPosition.z);
+			m_Shoot.m_Muzzle.localPosition = new Vector3(muzzleOffsetX, m_Shoot.m_Muzzle.localPosition.y, m_Shoot.m_Muzzle.localPosition.z);
 		}
 		else
 		{
 			m_EnemyControll.MTransform.localEulerAngles = new Vector3(0f, 90f, 0f);
-			m_Shoot.m_Muzzle.localPosition = new Vector3(0f - tempX, m_Shoot.m_Muzzle.localPosition.y, m_Shoot.m_Muzzle.localPosition.z);
+			m_Shoot.m_Muzzle.localPosition = new Vector3(-muzzleOffsetX, m_Shoot.m_Muzzle.localPosition.y, m_Shoot.m_Muzzle.localPosition.z);
 		}
 	}
 
@@ -444,14 +444,14 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 	/// </summary>
 	public void OnWrap()
 	{
-		if (PlayerController.curPlayer.target == base.transform)
+		if (PlayerController.curPlayer.target == transform)
 		{
 			PlayerController.curPlayer.target = null;
 		}
 		enemyAI = Enemy_AIR_AI.air_ai_speical;
 		m_EnemyAIData.isDead = true;
 		m_EnemyControll.MAnimator.SetTrigger(m_EnemyControll.ani_Idle);
-		base.gameObject.layer = LayerMask.NameToLayer("Object");
+		gameObject.layer = LayerMask.NameToLayer("Object");
 	}
 
 	public void Dead()
@@ -467,12 +467,12 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 	/// </summary>
 	public IEnumerator DeadYield()
 	{
-		if (PlayerController.curPlayer.target == base.transform)
+		if (PlayerController.curPlayer.target == transform)
 		{
 			PlayerController.curPlayer.target = null;
 		}
 		m_EnemyAIData.isDead = true;
-		if ((bool)m_EnemyAIData.ad)
+		if (m_EnemyAIData.ad)
 		{
 			UIManager.enemySpawnPool.Spawn("ADChest", new Vector2(m_EnemyAIData.ad.position.x, m_EnemyAIData.ad.position.y), Quaternion.identity).GetComponent<ADChest>().Play();
 			// The chest marker is reparented to the pool before it is despawned, so it is not
@@ -489,19 +489,19 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 		{
 			GetComponent<EnemySpeicalAI>().enabled = false;
 		}
-		base.gameObject.layer = LayerMask.NameToLayer("Object");
+		gameObject.layer = LayerMask.NameToLayer("Object");
 		LevelManager.Instance.enemies.Remove(m_EnemyAIData);
 		if (LevelManager.Instance.forceBattleTrigger != null)
 		{
-			LevelManager.Instance.forceBattleTrigger.KillEnemy(base.transform);
+			LevelManager.Instance.forceBattleTrigger.KillEnemy(transform);
 		}
 		if (LevelManager.Instance.forceMovingBattlerTrigger != null)
 		{
-			LevelManager.Instance.forceMovingBattlerTrigger.KillEnemy(base.transform);
+			LevelManager.Instance.forceMovingBattlerTrigger.KillEnemy(transform);
 		}
 		if (LevelManager.Instance.MPlayMode == PLAY_MODE_ENUM.Play_Mode_EXPChallenge)
 		{
-			LevelManager.Instance.sceneManager.challengeTrigger.KillEnemy(base.transform);
+			LevelManager.Instance.sceneManager.challengeTrigger.KillEnemy(transform);
 		}
 		yield return new WaitForSeconds(m_EnemyAIData.dieTime);
 		if (m_EnemyAIData.deadEffectName.Equals("Effect_EnemyDeath1"))
@@ -509,14 +509,14 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 			StartCoroutine(m_EnemyAIData.OnDead());
 		}
 		GameAudioManager.PlayBGM("enemy_dead");
-		Transform transform = UIManager.enemySpawnPool.Spawn(m_EnemyAIData.deadEffectName);
-		if ((bool)m_EnemyAIData.deadPos)
+		Transform deadEffect = UIManager.enemySpawnPool.Spawn(m_EnemyAIData.deadEffectName);
+		if (m_EnemyAIData.deadPos)
 		{
-			transform.transform.position = m_EnemyAIData.deadPos.position;
+			deadEffect.position = m_EnemyAIData.deadPos.position;
 		}
 		else
 		{
-			transform.transform.position = base.transform.position;
+			deadEffect.position = transform.position;
 		}
 		yield return new WaitForSeconds(1f);
 		// The animator is disabled first and the controller a frame window later, just before the
@@ -524,6 +524,6 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 		m_EnemyControll.MAnimator.enabled = false;
 		yield return new WaitForSeconds(0.1f);
 		m_EnemyControll.enabled = false;
-		UIManager.enemySpawnPool.Despawn(base.transform);
+		UIManager.enemySpawnPool.Despawn(transform);
 	}
 }
