@@ -102,15 +102,15 @@ public class MapManager : MonoBehaviour
                 continue;
             }
 
-            GameObject gameObject;
+            GameObject instance;
 
             if (item.parent.name.Equals("EnemyRoot"))
             {
                 // Enemy placeholders are named "Prefab_AI_Type", with two integer enum values
                 // after the prefab name; a name with fewer parts throws.
-                gameObject = UIManager.enemySpawnPool.Spawn(item.name.Contains("_") ? item.name.Split('_')[0] : item.name).gameObject;
-                gameObject.transform.position = item.position;
-                gameObject.GetComponent<EnemySpeicalAI>().Init((Enemy_Speical_AI)(int.Parse(item.name.Split('_')[1])), (Enemy_Speical_AI_Type)(int.Parse(item.name.Split('_')[2])));
+                instance = UIManager.enemySpawnPool.Spawn(item.name.Contains("_") ? item.name.Split('_')[0] : item.name).gameObject;
+                instance.transform.position = item.position;
+                instance.GetComponent<EnemySpeicalAI>().Init((Enemy_Speical_AI)(int.Parse(item.name.Split('_')[1])), (Enemy_Speical_AI_Type)(int.Parse(item.name.Split('_')[2])));
                 continue;
             }
 
@@ -138,25 +138,25 @@ public class MapManager : MonoBehaviour
 
             if (item.name.Contains("road") && item.name.Contains("_"))
             {
-                gameObject = NGUITools.AddChild(item.gameObject, Resources.Load<GameObject>("New/SceneObject/" + item.name.Split('_')[0]));
+                instance = NGUITools.AddChild(item.gameObject, Resources.Load<GameObject>("New/SceneObject/" + item.name.Split('_')[0]));
             }
             else
             {
-                gameObject = NGUITools.AddChild(item.gameObject, Resources.Load<GameObject>("New/SceneObject/" + item.name));
+                instance = NGUITools.AddChild(item.gameObject, Resources.Load<GameObject>("New/SceneObject/" + item.name));
             }
 
             if (item.name.Equals("road"))
             {
                 if (item.tag.Equals("Wall"))
-                    gameObject.tag = "Wall";
+                    instance.tag = "Wall";
             }
             if (item.name.Equals("Terminal"))
             {
-                escape = gameObject.GetComponent<TerminalTrigger>();
+                escape = instance.GetComponent<TerminalTrigger>();
             }
             if (item.name.Equals("BossSpawn"))
             {
-                bossSpawnTrigger = gameObject.GetComponent<BossSpawnTrigger>();
+                bossSpawnTrigger = instance.GetComponent<BossSpawnTrigger>();
             }
         }
 
