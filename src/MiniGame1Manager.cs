@@ -80,11 +80,11 @@ public class MiniGame1Manager : MonoBehaviour
                     yield return new WaitForSeconds(2.2f);
                     if (!challengeFinished && random <= 25)
                     {
-                        int tmp = Random.Range(0, 100);
+                        int enemyRoll = Random.Range(0, 100);
                         // Random.Range(0,100) gives 0–99: 61% Enemy1, 5% Enemy2, 30% Enemy3, 4%
                         // Enemy4.
-                        int index1 = tmp <= (60) ? 1 : (tmp <= (65) ? 2 : (tmp <= 95 ? 3 : 4));
-                        UIManager.enemySpawnPool.Spawn("MiniGame1_Enemy" + index1, enemySpawnPos[0].position, Quaternion.identity).GetComponent<MiniGame1EnemyGroundAI>().Build(false);
+                        int enemyNumber = enemyRoll <= 60 ? 1 : enemyRoll <= 65 ? 2 : enemyRoll <= 95 ? 3 : 4;
+                        UIManager.enemySpawnPool.Spawn("MiniGame1_Enemy" + enemyNumber, enemySpawnPos[0].position, Quaternion.identity).GetComponent<MiniGame1EnemyGroundAI>().Build(false);
                     }
                     break;
                 case 2:
@@ -101,9 +101,9 @@ public class MiniGame1Manager : MonoBehaviour
                     if (!challengeFinished && random <= 25 && specialEnemyCount > 0)
                     {
                         specialEnemyCount--;
-                        int tmp = Random.Range(0, 100);
-                        int index1 = tmp <= (60) ? 1 : (tmp <= (65) ? 2 : (tmp <= 95 ? 3 : 4));
-                        UIManager.enemySpawnPool.Spawn("MiniGame1_Enemy" + index1, enemySpawnPos[2].position, Quaternion.identity).GetComponent<MiniGame1EnemyGroundAI>().Build(true);
+                        int enemyRoll = Random.Range(0, 100);
+                        int enemyNumber = enemyRoll <= 60 ? 1 : enemyRoll <= 65 ? 2 : enemyRoll <= 95 ? 3 : 4;
+                        UIManager.enemySpawnPool.Spawn("MiniGame1_Enemy" + enemyNumber, enemySpawnPos[2].position, Quaternion.identity).GetComponent<MiniGame1EnemyGroundAI>().Build(true);
                     }
                     break;
                 case 4:
@@ -111,9 +111,9 @@ public class MiniGame1Manager : MonoBehaviour
                     if (!challengeFinished && random <= 25 && specialEnemyCount > 0)
                     {
                         specialEnemyCount--;
-                        int tmp = Random.Range(0, 100);
-                        int index1 = tmp <= (60) ? 1 : (tmp <= (65) ? 2 : (tmp <= 95 ? 3 : 4));
-                        UIManager.enemySpawnPool.Spawn("MiniGame1_Enemy" + index1, enemySpawnPos[3].position, Quaternion.identity).GetComponent<MiniGame1EnemyGroundAI>().Build(true);
+                        int enemyRoll = Random.Range(0, 100);
+                        int enemyNumber = enemyRoll <= 60 ? 1 : enemyRoll <= 65 ? 2 : enemyRoll <= 95 ? 3 : 4;
+                        UIManager.enemySpawnPool.Spawn("MiniGame1_Enemy" + enemyNumber, enemySpawnPos[3].position, Quaternion.identity).GetComponent<MiniGame1EnemyGroundAI>().Build(true);
                     }
                     break;
                 case 5:
@@ -122,8 +122,8 @@ public class MiniGame1Manager : MonoBehaviour
                     {
                         airEnemyCount--;
                         // 91% Enemy6, 9% Enemy7. airEnemyCount is not reset either.
-                        int index1 = Random.Range(0, 100) <= 90 ? 6 : 7;
-                        UIManager.enemySpawnPool.Spawn("MiniGame1_Enemy" + index1, enemySpawnPos[4].position, Quaternion.identity).GetComponent<MiniGame1EnemyAirAI>().Build();
+                        int enemyNumber = Random.Range(0, 100) <= 90 ? 6 : 7;
+                        UIManager.enemySpawnPool.Spawn("MiniGame1_Enemy" + enemyNumber, enemySpawnPos[4].position, Quaternion.identity).GetComponent<MiniGame1EnemyAirAI>().Build();
                     }
                     break;
                 case 6:
