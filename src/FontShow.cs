@@ -35,10 +35,7 @@ public class FontShow : MonoBehaviour
             if (i == 0)
                 firstP = tempSprite.transform.localPosition;
             else
-            {
-                Vector3 vv = firstP + new Vector3(i * width, 0, 0);
-                tempSprite.transform.localPosition = vv;
-            }
+                tempSprite.transform.localPosition = firstP + new Vector3(i * width, 0, 0);
         }
     }
 
@@ -101,8 +98,7 @@ public class FontShow : MonoBehaviour
         obj.transform.localPosition = Vector3.zero;
         obj.transform.localPosition += firstP + new Vector3(-210, 8, 0);
         obj.transform.localScale = Vector3.one;
-        Vector3 startP = transform.localPosition + new Vector3(-30, 100, 0);
-        transform.localPosition = startP;
+        transform.localPosition += new Vector3(-30, 100, 0);
         TweenPosition tp = gameObject.AddComponent<TweenPosition>();
         tp.from = transform.localPosition;
         tp.to = transform.localPosition + new Vector3(50, 0, 0);
