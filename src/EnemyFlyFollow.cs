@@ -35,7 +35,7 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 
 	public Enemy_AIR_AI enemyAI = Enemy_AIR_AI.air_ai_idle;
 
-	protected int hp;
+	protected int targetHp;
 
 	private AnimatorStateInfo stateInfo;
 
@@ -94,7 +94,7 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 		}
 		stateInfo = m_EnemyControll.MAnimator.GetCurrentAnimatorStateInfo(0);
 		m_Target = PlayerController.curPlayer.gameObject;
-		hp = PlayerController.curPlayer.DataHp;
+		targetHp = PlayerController.curPlayer.DataHp;
 		if (m_Target != null)
 		{
 			if (enemyAI == Enemy_AIR_AI.air_ai_idle)
@@ -107,7 +107,7 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 			}
 			else if (enemyAI == Enemy_AIR_AI.air_ai_target)
 			{
-				if (hp <= 0)
+				if (targetHp <= 0)
 				{
 					clearToIdle();
 				}
@@ -118,7 +118,7 @@ public class EnemyFlyFollow : MonoBehaviour, ITakeDamage
 			}
 			else if (enemyAI == Enemy_AIR_AI.air_ai_attack)
 			{
-				if (hp <= 0)
+				if (targetHp <= 0)
 				{
 					clearToIdle();
 				}
